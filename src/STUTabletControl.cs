@@ -484,14 +484,14 @@ namespace STUTablet
 
             IntPtr qq = SafeNativeMethods.listDevices(IntPtr.Zero, 0, device_id);
             // A null pointer from the native side means no devices, and an empty list is returned.
-            if (qq.ToInt32() == 0)
+            if (qq.ToInt64() == 0)
                 return tabletlist;
 
             for (pos = 0; pos < max; pos++)
             {
 
-                // The address is built with ToInt32, which assumes the pointer fits in 32 bits.
-                IntPtr p = new IntPtr(qq.ToInt32() + si * pos);
+                // The address is built with ToInt64, so a 64-bit pointer is kept whole.
+                IntPtr p = new IntPtr(qq.ToInt64() + si * pos);
 
                 wac_ele = (WACOMTABLET)Marshal.PtrToStructure(p, typeof(WACOMTABLET));
 
