@@ -19,7 +19,7 @@ typedef int (*PenCallback)(PEN);
 
 static const CAPS pad_caps = { 1, 10000, 6000, 1023, 800, 480 };
 static unsigned long long pad_uid = 0x5A5A000012345678ULL;
-static int connected, capturing, zero_pressure, timecount, area_set;
+static int connected, capturing, zero_pressure, timecount, area_set, inking_mode;
 static unsigned int area[4];
 static PENPROPS pen_props = { 1, 0x0000 };
 static unsigned int backlight = 2, clear_colour = 0xFFFF;
@@ -111,7 +111,11 @@ int setImage(const char *path)
 
 int setnoZImage(int len, const unsigned char *data) { return len > 0; }
 
-int setInkingMode(int mode) { return connected; }
+int setInkingMode(int mode)
+{
+    inking_mode = mode;
+    return connected;
+}
 
 int enableTimecount(int *error)
 {
