@@ -111,11 +111,11 @@ namespace STUTablet
         /// <returns></returns>
         public SignatureData GetSignature()
         {
-            // Hands out the live list rather than a copy, so points that arrive during
-            // serialisation can change the result.
+            // Hands out a snapshot of the points, so points that arrive during serialisation
+            // cannot change the result.
             SignatureData retVal = new SignatureData();
 
-            retVal.Points = _penPoints;
+            retVal.Points = PenPoints;
 
             return retVal;
         }
@@ -673,7 +673,10 @@ namespace STUTablet
             byte[] buffer = new byte[count];
             // Ensure at beginning of stream
             imageStream.Position = 0;
-            imageStream.Read(buffer, 0, (int)count);
+            // Read may return fewer bytes than asked for, so it is called until the buffer is full.
+            Int32 read = 0, got;
+            while (read < count && (got = imageStream.Read(buffer, read, (Int32)count - read)) > 0)
+                read += got;
 
             Int32 res = SafeNativeMethods.setnoZImage(buffer.Length, buffer);
 
@@ -803,8 +806,9 @@ namespace STUTablet
             if (!SafeNativeMethods.BeginCapture(m_zeroPressure, m_sessionId, IntPtr.Zero))
             {
                 m_sessionId = 0;
+                ThrowCaptureFailed();
             }
-            // The callback is registered even when BeginCapture failed.
+            // The callback is registered only once capturing has begun.
             SafeNativeMethods.onCDllCallback(handler);
 
         }
@@ -906,10 +910,11 @@ namespace STUTablet
             Bitmap retVal = null;
             Bitmap bmp = null;
             SolidBrush brush = null;
+            Graphics g = null;
             try
             {
                 bmp = new Bitmap(rect.Width, rect.Height);
-                Graphics g = Graphics.FromImage(bmp);
+                g = Graphics.FromImage(bmp);
                 brush = new SolidBrush(Color.White);
                 g.FillRectangle(brush, 0, 0, rect.Width, rect.Height);
                 STUTabletHelpers.DrawPoints(
@@ -929,6 +934,10 @@ namespace STUTablet
                 if (brush != null)
                 {
                     brush.Dispose();
+                }
+                if (g != null)
+                {
+                    g.Dispose();
                 }
                 if (bmp != null)
                 {

@@ -161,6 +161,11 @@ namespace STUTablet.Tests
                 Assert.Equal(255, bmp.GetPixel(560, 320).R);
                 Assert.Equal(255, bmp.GetPixel(480, 400).R);
             }
+
+            // Points that arrive later do not change a signature already handed out.
+            SignatureData signature = control.GetSignature();
+            control.StartCapture();
+            Assert.Equal(4, signature.Points.Count);
         }
 
         [Fact]
