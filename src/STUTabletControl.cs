@@ -470,28 +470,28 @@ namespace STUTablet
             Int32 pos;
             // At most ten device entries are read from the native list.
             Int32 max = 10;
-            WACOMTABLET previous_handle;
+            WACOMTABLET empty_tablet;
             WACOMTABLET wac_ele;
             ArrayList tabletlist = new ArrayList();
 
             // if cdll.listDevices returns nothing => exit gracefully
-            previous_handle.productid = 0;
-            previous_handle.vendorid = 0;
-            previous_handle.uid = 0;
+            empty_tablet.productid = 0;
+            empty_tablet.vendorid = 0;
+            empty_tablet.uid = 0;
 
-            int si = Marshal.SizeOf(previous_handle);
+            int entry_size = Marshal.SizeOf(empty_tablet);
 
 
-            IntPtr qq = SafeNativeMethods.listDevices(IntPtr.Zero, 0, device_id);
+            IntPtr devices = SafeNativeMethods.listDevices(IntPtr.Zero, 0, device_id);
             // A null pointer from the native side means no devices, and an empty list is returned.
-            if (qq.ToInt64() == 0)
+            if (devices.ToInt64() == 0)
                 return tabletlist;
 
             for (pos = 0; pos < max; pos++)
             {
 
                 // The address is built with ToInt64, so a 64-bit pointer is kept whole.
-                IntPtr p = new IntPtr(qq.ToInt64() + si * pos);
+                IntPtr p = new IntPtr(devices.ToInt64() + entry_size * pos);
 
                 wac_ele = (WACOMTABLET)Marshal.PtrToStructure(p, typeof(WACOMTABLET));
 
