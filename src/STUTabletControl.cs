@@ -316,8 +316,7 @@ namespace STUTablet
         }
         public UInt64 getTabletUID()
         {
-            UInt64 uid = getTabletUID(0, 0);
-            return uid;
+            return getTabletUID(0, 0);
         }
 
 
@@ -778,8 +777,7 @@ namespace STUTablet
         /// <returns>True on success or if already connected. False if failed to connect</returns>
         public Boolean EnsureConnected()
         {
-            Boolean retVal = EnsureConnected(0, 0);
-            return retVal;
+            return EnsureConnected(0, 0);
         }
         public bool IsEncrypted()
         {
